@@ -1,0 +1,13 @@
+using CalraNex;
+using Xamarin.Forms;
+
+namespace GoalMobile
+{
+    public class App : Application
+    {
+        public App()
+        {
+            MainPage = new Page1();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GoalMobile
+{
+    public interface IAudio
+    {
+        void PlayAudioFile(string arquivo);
+    }
+}

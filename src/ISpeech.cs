@@ -1,0 +1,7 @@
+namespace GoalMobile
+{
+    public interface ISpeech
+    {
+        void Falar(string texto);
+    }
+}
