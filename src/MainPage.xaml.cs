@@ -509,7 +509,6 @@ namespace CalraNex
                 yBolaSuperior = topoBola;
                 yBolaInferior = yBolaSuperior + (int)ellipse.Height;
                 Ganhou();
-                return;
             }
             else
             {
