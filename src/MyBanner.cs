@@ -3,14 +3,10 @@ using Xamarin.Forms;
 namespace GoalMobile
 {
     /// <summary>
-    /// The ad banner of the header, 50 high. Each platform draws the ad; the ad service is not part
-    /// of this project.
+    /// The ad banner of the header. Each platform draws the ad; the ad service is not part of this
+    /// project.
     /// </summary>
     public class MyBanner : View
     {
-        public MyBanner()
-        {
-            HeightRequest = 50;
-        }
     }
 }
