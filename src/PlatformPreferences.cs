@@ -19,13 +19,15 @@ namespace GoalMobile
 
         public string GetLevel()
         {
-            return File.Exists(Arquivo()) ? File.ReadAllText(Arquivo()) : "0;0";
+            string arquivo = Arquivo();
+            return File.Exists(arquivo) ? File.ReadAllText(arquivo) : "0;0";
         }
 
         public void SaveLevel(string level, string extraBalls)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(Arquivo()));
-            File.WriteAllText(Arquivo(), level + ";" + extraBalls);
+            string arquivo = Arquivo();
+            Directory.CreateDirectory(Path.GetDirectoryName(arquivo));
+            File.WriteAllText(arquivo, level + ";" + extraBalls);
         }
     }
 }
