@@ -403,6 +403,7 @@ namespace CalraNex
         private async void Ganhou()
         {
             int qtdBonus = 0;
+            int nivelAnterior = nivel;
 
             if (contadorGols == numberTotalGoalNextLevel)
             {
@@ -456,7 +457,7 @@ namespace CalraNex
                 // Stops DetectaColisaoGol from running again for this shot. The next ball step
                 // clears the flag.
                 flagJaMostrouGameOverOuGanhou = true;
-                if (nivel < 7)
+                if (nivelAnterior < 7)
                 {
                     await DisplayAlert("", "You pass to level " + this.nivel.ToString() + "\nYou gain " + qtdBonus.ToString() + " extra Balls", "Ok");
                 }
