@@ -430,25 +430,25 @@ namespace CalraNex
                 switch (nivel)
                 {
                     case 1:
-                        qtdBonus = (int)1;
+                        qtdBonus = 1;
                         break;
                     case 2:
-                        qtdBonus = (int)2;
+                        qtdBonus = 2;
                         break;
                     case 3:
-                        qtdBonus = (int)3;
+                        qtdBonus = 3;
                         break;
                     case 4:
-                        qtdBonus = (int)4;
+                        qtdBonus = 4;
                         break;
                     case 5:
-                        qtdBonus = (int)5;
+                        qtdBonus = 5;
                         break;
                     case 6:
-                        qtdBonus = (int)6;
+                        qtdBonus = 6;
                         break;
                     case 7:
-                        qtdBonus = (int)7;
+                        qtdBonus = 7;
                         break;
                 }
                 textBlockLevel.Text = nivel.ToString();
@@ -608,16 +608,16 @@ namespace CalraNex
 
             if (direcaoBola == 1)// esquerda -> direita
             {
-                topoBola += (int)20;
+                topoBola += 20;
             }
             else
             {
-                topoBola -= (int)20;
+                topoBola -= 20;
             }
 
             if (direcaoBola == 1)// esquerda -> direita
             {
-                esquerdaBola += (int)50;
+                esquerdaBola += 50;
 
                 // Once the ball reaches the right edge, esquerdaBola is set to 0 so StopRolarBola
                 // resets the ball for the next shot.
@@ -630,7 +630,7 @@ namespace CalraNex
             }
             else
             {
-                esquerdaBola -= (int)50;
+                esquerdaBola -= 50;
             }
 
 
@@ -686,16 +686,16 @@ namespace CalraNex
 
             if (direcaoBola == 1)// esquerda -> direita
             {
-                topoBola += (int)10;
+                topoBola += 10;
             }
             else
             {
-                topoBola -= (int)10;
+                topoBola -= 10;
             }
 
             if (direcaoBola == 1)// esquerda -> direita
             {
-                esquerdaBola += (int)50;
+                esquerdaBola += 50;
 
                 if ((esquerdaBola + ellipse.Width) >= gridFutebol.Width)
                 {
@@ -706,7 +706,7 @@ namespace CalraNex
             }
             else
             {
-                esquerdaBola -= (int)50;
+                esquerdaBola -= 50;
             }
 
 
@@ -764,7 +764,7 @@ namespace CalraNex
 
             if (direcaoBola == 1)// esquerda -> direita
             {
-                esquerdaBola += (int)50;
+                esquerdaBola += 50;
 
                 if ((esquerdaBola + ellipse.Width) >= gridFutebol.Width)
                 {
@@ -775,7 +775,7 @@ namespace CalraNex
             }
             else
             {
-                esquerdaBola -= (int)50;
+                esquerdaBola -= 50;
             }
 
             AbsoluteLayout.SetLayoutBounds(ellipse, new Rectangle(esquerdaBola, topoBola, ellipse.Width, ellipse.Height));
@@ -834,18 +834,18 @@ namespace CalraNex
 
             if (direcaoBola == 1)// esquerda -> direita
             {
-                topoBola -= (int)10;
-                baseBola += (int)10;
+                topoBola -= 10;
+                baseBola += 10;
             }
             else
             {
-                topoBola += (int)10;
-                baseBola -= (int)10;
+                topoBola += 10;
+                baseBola -= 10;
             }
 
             if (direcaoBola == 1)// esquerda -> direita
             {
-                esquerdaBola += (int)50;
+                esquerdaBola += 50;
 
                 if ((esquerdaBola + ellipse.Width) >= gridFutebol.Width)
                 {
@@ -856,7 +856,7 @@ namespace CalraNex
             }
             else
             {
-                esquerdaBola -= (int)50;
+                esquerdaBola -= 50;
             }
 
             AbsoluteLayout.SetLayoutBounds(ellipse, new Rectangle(esquerdaBola, topoBola, ellipse.Width, ellipse.Height));
@@ -910,18 +910,18 @@ namespace CalraNex
 
             if (direcaoBola == 1)// esquerda -> direita
             {
-                topoBola -= (int)20;
-                baseBola += (int)20;
+                topoBola -= 20;
+                baseBola += 20;
             }
             else
             {
-                topoBola += (int)20;
-                baseBola -= (int)20;
+                topoBola += 20;
+                baseBola -= 20;
             }
 
             if (direcaoBola == 1)// esquerda -> direita
             {
-                esquerdaBola += (int)50;
+                esquerdaBola += 50;
 
                 if ((esquerdaBola + ellipse.Width) >= gridFutebol.Width)
                 {
@@ -932,7 +932,7 @@ namespace CalraNex
             }
             else
             {
-                esquerdaBola -= (int)50;
+                esquerdaBola -= 50;
             }
 
             AbsoluteLayout.SetLayoutBounds(ellipse, new Rectangle(esquerdaBola, topoBola, ellipse.Width, ellipse.Height));
