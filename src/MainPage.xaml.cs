@@ -274,8 +274,6 @@ namespace CalraNex
                         }
                         else
                         {
-                            int timeInterval = (int)t.Interval;
-
                             // angulo is 0..4, upper bound exclusive. ellipse_Tapped maps it to
                             // animacaoRolarBola 1..5, so this range must stay in step with those
                             // five cases.
@@ -343,7 +341,7 @@ namespace CalraNex
         /// </summary>
         private async void PosicionaBolaInicial()
         {
-            if ((flagCarregaJogo == true) && (flagCarregaJogo == true))
+            if (flagCarregaJogo == true)
             {
                     double left = canvasGramado.Height / 2 - ellipse.Height / 2;
                     ellipse.LayoutTo(new Rectangle(gridFutebol.Width - 57, left, 57, 57));
@@ -353,10 +351,7 @@ namespace CalraNex
                     esquerdaBola = (int)gridFutebol.Width - 57;
 
 
-                    if (
-                           (canvasGramado.Height != -1)
-                           
-                       )
+                    if (canvasGramado.Height != -1)
                     {
                         flagCarregaJogo = false;
                         // The welcome alert appears only while the help image is still hidden.
