@@ -343,11 +343,11 @@ namespace CalraNex
         {
             if (flagCarregaJogo == true)
             {
-                    double left = canvasGramado.Height / 2 - ellipse.Height / 2;
-                    ellipse.LayoutTo(new Rectangle(gridFutebol.Width - 57, left, 57, 57));
+                    double topo = canvasGramado.Height / 2 - ellipse.Height / 2;
+                    ellipse.LayoutTo(new Rectangle(gridFutebol.Width - 57, topo, 57, 57));
 
-                    AbsoluteLayout.SetLayoutBounds(ellipse, new Rectangle(gridFutebol.Width - 57, left, ellipse.Width, ellipse.Height));
-                    topoBola = (int)left;
+                    AbsoluteLayout.SetLayoutBounds(ellipse, new Rectangle(gridFutebol.Width - 57, topo, ellipse.Width, ellipse.Height));
+                    topoBola = (int)topo;
                     esquerdaBola = (int)gridFutebol.Width - 57;
 
 
@@ -377,10 +377,10 @@ namespace CalraNex
             {
                 flagBola = false;
                 direcaoBola = 2;
-                double left = canvasGramado.Height / 2 - ellipse.Height / 2;
-                AbsoluteLayout.SetLayoutBounds(ellipse, new Rectangle(gridFutebol.Width - 57, left, ellipse.Width, ellipse.Height));
+                double topo = canvasGramado.Height / 2 - ellipse.Height / 2;
+                AbsoluteLayout.SetLayoutBounds(ellipse, new Rectangle(gridFutebol.Width - 57, topo, ellipse.Width, ellipse.Height));
                 baseBola = quartoParamOriginalBola;
-                topoBola =(int) left;
+                topoBola =(int) topo;
                 esquerdaBola = (int)gridFutebol.Width - 57;
             }
         }
