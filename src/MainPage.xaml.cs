@@ -35,8 +35,8 @@ namespace CalraNex
         int esquerdaBola;
         int topoOriginalBola;
         int esquerdaOriginalBola;
-        int terceiroParamOriginalBola;
-        int quartoParamOriginalBola;
+        int direitaOriginalBola;
+        int baseOriginalBola;
         int animacaoRolarBola;
         string enderecoAnuncio = "http://play.google.com/store/apps/dev?id=DEVELOPER_ID";
 
@@ -89,10 +89,10 @@ namespace CalraNex
             // PosicionaBolaInicial later replaces the ball position with real layout values.
             topoOriginalBola = (int)ellipse.Bounds.Top;
             esquerdaOriginalBola = (int)ellipse.Bounds.Left;
-            terceiroParamOriginalBola = (int)ellipse.Bounds.Right;
-            quartoParamOriginalBola = (int)ellipse.Bounds.Bottom;
+            direitaOriginalBola = (int)ellipse.Bounds.Right;
+            baseOriginalBola = (int)ellipse.Bounds.Bottom;
             topoBola = topoOriginalBola;
-            baseBola = quartoParamOriginalBola;
+            baseBola = baseOriginalBola;
             CarregaJogo();
             
         }
@@ -110,7 +110,7 @@ namespace CalraNex
         {
             flagCarregaJogo = true;
             topoBola = topoOriginalBola;
-            baseBola = quartoParamOriginalBola;
+            baseBola = baseOriginalBola;
 
             int timeInterval = 0;
             switch (nivel)
@@ -379,7 +379,7 @@ namespace CalraNex
                 direcaoBola = 2;
                 double topo = canvasGramado.Height / 2 - ellipse.Height / 2;
                 AbsoluteLayout.SetLayoutBounds(ellipse, new Rectangle(gridFutebol.Width - 57, topo, ellipse.Width, ellipse.Height));
-                baseBola = quartoParamOriginalBola;
+                baseBola = baseOriginalBola;
                 topoBola =(int) topo;
                 esquerdaBola = (int)gridFutebol.Width - 57;
             }
@@ -412,7 +412,7 @@ namespace CalraNex
                 flagFoiGolOuNaoBateuTrave = true;
                 direcaoBola = 2;
                 topoBola = topoOriginalBola;
-                baseBola = quartoParamOriginalBola;
+                baseBola = baseOriginalBola;
                 esquerdaBola = 0;
                 StopRolarBola();
                 contadorGols = 0;
@@ -534,7 +534,7 @@ namespace CalraNex
                 esquerdaBola = 0;
                 StopRolarBola();
                 topoBola = topoOriginalBola;
-                baseBola = quartoParamOriginalBola;
+                baseBola = baseOriginalBola;
                 CarregaJogo();
                 direcaoBola = 2;
 
