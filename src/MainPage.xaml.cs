@@ -21,7 +21,7 @@ namespace CalraNex
         private int numberGoalNextLevel = 0;
         private int numberTotalGoalNextLevel = 0;
 
-        private IAdvancedTimer t;
+        private IAdvancedTimer timer;
         bool flagBola = false;
         int anguloBolaGirando = 0;
         int ciclosAIgnorar;
@@ -78,11 +78,11 @@ namespace CalraNex
             MyBanner anuncio = new MyBanner();
             painelCabecalho.Children.Insert(0, anuncio);
 
-            t = DependencyService.Get<IAdvancedTimer>();
+            timer = DependencyService.Get<IAdvancedTimer>();
             // The timer starts before CarregaJogo sets the level interval, so the first ticks may
             // run at 500 ms.
-            t.InitTimer(500, t_Tick, true);
-            t.StartTimer();
+            timer.InitTimer(500, timer_Tick, true);
+            timer.StartTimer();
 
 
             // Bounds are read before layout, so these start values may be -1 or 0.
@@ -204,7 +204,7 @@ namespace CalraNex
             }
             textBlockNumberTemptives.Text = numeroTentativas.ToString();
 
-            t.Interval = timeInterval;
+            timer.Interval = timeInterval;
             // Restart the skip counter so the first ball update at the new speed uses the full
             // cycle count.
             this.ciclosAIgnorar = qtdCiclosPorNivel;
@@ -219,7 +219,7 @@ namespace CalraNex
         /// flight or picks a new random aim angle. Last, it re-centres the ball while a game load
         /// is pending.
         /// </summary>
-        private async  void t_Tick(object sender, EventArgs e)
+        private async  void timer_Tick(object sender, EventArgs e)
         {
             await Task.Run(() =>
             {
@@ -261,7 +261,7 @@ namespace CalraNex
                     {
                         if (flagBola)
                         {
-                            t_TickBola();
+                            timer_TickBola();
 
                             anguloBolaGirando = anguloBolaGirando + 45;
                             // Rotation wraps to 0 only after passing 360, so the sequence is 45,
@@ -307,7 +307,7 @@ namespace CalraNex
         /// Each case moves the ball along one of five paths, then StopRolarBola resets it if the
         /// move left esquerdaBola at 0.
         /// </summary>
-        private void t_TickBola()
+        private void timer_TickBola()
         {
             switch (animacaoRolarBola)
             {
@@ -567,7 +567,7 @@ namespace CalraNex
             // fixed during collision and alerts.
             if ((esquerdaBola <= escalaMovimento) && (direcaoBola == 2))
             {
-                t.StopTimer();
+                timer.StopTimer();
                 yBolaSuperior = (int)ellipse.Y;
                 yBolaInferior = yBolaSuperior + (int)ellipse.Height;
                 yPauTraveSuperior = (int)trave.Y;
@@ -597,7 +597,7 @@ namespace CalraNex
                     }
                 }
 
-                t.StartTimer();
+                timer.StartTimer();
             }
 
 
@@ -649,7 +649,7 @@ namespace CalraNex
 
             if ((esquerdaBola <= escalaMovimento) && (direcaoBola == 2))
             {
-                t.StopTimer();
+                timer.StopTimer();
                 yBolaSuperior =(int) ellipse.Y;
                 yBolaInferior = yBolaSuperior + (int)ellipse.Height;
                 yPauTraveSuperior =(int) trave.Y;
@@ -675,7 +675,7 @@ namespace CalraNex
                     {
                     }
                 }                
-                t.StartTimer();
+                timer.StartTimer();
             }
 
 
@@ -726,7 +726,7 @@ namespace CalraNex
 
             if ((esquerdaBola <= escalaMovimento) && (direcaoBola == 2))
             {
-                t.StopTimer();
+                timer.StopTimer();
                 yBolaSuperior =(int) ellipse.Y;
                 yBolaInferior = yBolaSuperior + (int)ellipse.Height;
                 yPauTraveSuperior = (int)trave.Y;
@@ -754,7 +754,7 @@ namespace CalraNex
                     }
                 }
 
-                t.StartTimer();
+                timer.StartTimer();
             }
 
             if (direcaoBola == 1)// esquerda -> direita
@@ -796,7 +796,7 @@ namespace CalraNex
 
             if ((esquerdaBola <= escalaMovimento) && (direcaoBola == 2))
             {
-                t.StopTimer();
+                timer.StopTimer();
                 yBolaSuperior =(int) ellipse.Y;
                 yBolaInferior = yBolaSuperior + (int)ellipse.Height;
                 yPauTraveSuperior = (int)trave.Y;
@@ -824,7 +824,7 @@ namespace CalraNex
                     }
                 }
 
-                t.StartTimer();
+                timer.StartTimer();
             }
 
             if (direcaoBola == 1)// esquerda -> direita
@@ -872,7 +872,7 @@ namespace CalraNex
 
             if ((esquerdaBola <= escalaMovimento) && (direcaoBola == 2))
             {
-                t.StopTimer();
+                timer.StopTimer();
                 yBolaSuperior = (int)ellipse.Y;
                 yBolaInferior = yBolaSuperior + (int)ellipse.Height;
                 yPauTraveSuperior = (int)trave.Y;
@@ -899,7 +899,7 @@ namespace CalraNex
                     {
                     }
                 }
-                t.StartTimer();
+                timer.StartTimer();
             }
 
 

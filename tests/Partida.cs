@@ -138,7 +138,7 @@ namespace GoalMobile.Tests
 
         /// <summary>
         /// What the goal line gives if the ball is shot now and meets it after the given ticks: the
-        /// goal moves and bounces as t_Tick moves it, the ball along the path of its aim.
+        /// goal moves and bounces as timer_Tick moves it, the ball along the path of its aim.
         /// </summary>
         private string Preve(int ticks)
         {
